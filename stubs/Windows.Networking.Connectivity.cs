@@ -1,6 +1,5 @@
-// Stand-in for the Windows Runtime's Windows.Networking.Connectivity, compiled only off Windows.
-// It holds the members that UIAction calls. The internet profile's cost type is the NetworkCostType
-// named by the environment variable NETWORK_COST_TYPE, Unknown when it is unset.
+// Stand-in for the Windows Runtime's Windows.Networking.Connectivity, compiled only off Windows:
+// the internet profile's cost type is the one that NETWORK_COST_TYPE names, Unknown when it is unset.
 using System;
 
 namespace Windows.Networking.Connectivity
@@ -41,7 +40,7 @@ namespace Windows.Networking.Connectivity
         public ConnectionCost GetConnectionCost()
         {
             string _costType = Environment.GetEnvironmentVariable("NETWORK_COST_TYPE");
-            return new ConnectionCost(_costType == null ? NetworkCostType.Unknown : Enum.Parse<NetworkCostType>(_costType));
+            return new ConnectionCost { NetworkCostType = _costType == null ? NetworkCostType.Unknown : Enum.Parse<NetworkCostType>(_costType) };
         }
     }
 
@@ -50,14 +49,9 @@ namespace Windows.Networking.Connectivity
     /// </summary>
     public sealed class ConnectionCost
     {
-        internal ConnectionCost(NetworkCostType networkCostType)
-        {
-            NetworkCostType = networkCostType;
-        }
-
         /// <summary>
         /// Cost type of the connection
         /// </summary>
-        public NetworkCostType NetworkCostType { get; }
+        public NetworkCostType NetworkCostType { get; internal set; }
     }
 }

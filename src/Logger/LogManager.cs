@@ -23,7 +23,6 @@ namespace Torritix.DordeTor.Client.Logger
         /// </summary>
         private sealed class FileLogger : ILogger
         {
-            private static readonly object _lock = new object();
             private readonly string _typeName;
             private readonly string _filePath;
 
@@ -41,11 +40,7 @@ namespace Torritix.DordeTor.Client.Logger
 
             private void Write(string level, string message)
             {
-                string _line = $"{DateTime.Now:yyyy-MM-dd HH:mm:ss.fff} {level} {_typeName} - {message}{Environment.NewLine}";
-                lock (_lock)
-                {
-                    File.AppendAllText(_filePath, _line);
-                }
+                File.AppendAllText(_filePath, $"{DateTime.Now:yyyy-MM-dd HH:mm:ss.fff} {level} {_typeName} - {message}{Environment.NewLine}");
             }
         }
     }

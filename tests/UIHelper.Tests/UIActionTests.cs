@@ -1,6 +1,8 @@
 using System;
+using System.Diagnostics;
 using System.IO;
-using Torritix.DordeTor.Client.UIHelper;
+using System.Threading;
+using Torritix.DordeTor.Client.SecurityHelper;
 using Xunit;
 
 // The tests swap Console.Out and environment variables, so none runs beside another.
@@ -20,7 +22,7 @@ namespace Torritix.DordeTor.Client.UIHelper.Tests
         /// </summary>
         private static (string Output, string Log) Run(params string[] args)
         {
-            long _logStart = File.Exists(LogPath) ? new FileInfo(LogPath).Length : 0;
+            int _logStart = File.Exists(LogPath) ? File.ReadAllText(LogPath).Length : 0;
             TextWriter _console = Console.Out;
             StringWriter _output = new StringWriter();
             Console.SetOut(_output);
@@ -32,11 +34,7 @@ namespace Torritix.DordeTor.Client.UIHelper.Tests
             {
                 Console.SetOut(_console);
             }
-            using (FileStream _log = File.OpenRead(LogPath))
-            {
-                _log.Seek(_logStart, SeekOrigin.Begin);
-                return (_output.ToString(), new StreamReader(_log).ReadToEnd());
-            }
+            return (_output.ToString(), File.ReadAllText(LogPath).Substring(_logStart));
         }
 
         [Fact]
@@ -66,6 +64,63 @@ namespace Torritix.DordeTor.Client.UIHelper.Tests
             {
                 Environment.SetEnvironmentVariable("NETWORK_COST_TYPE", null);
             }
+        }
+        [Fact]
+        public void UserNotificationState_PrintsStateNameLine()
+        {
+            string _output = Run("UserNotificationState").Output;
+            Assert.EndsWith(Environment.NewLine, _output);
+            Assert.True(Enum.IsDefined(typeof(QueryUserNotificationState), _output.TrimEnd()), _output);
+        }
+
+        [Fact]
+        public void CheckIdleTime_PrintsMilliseconds()
+        {
+            string _output = Run("CheckIdleTime").Output;
+            Assert.True(uint.TryParse(_output, out _), _output);
+        }
+
+        [Fact]
+        public void OpenFile_HandsOnlyUrlsAndPdfsToTheHandler()
+        {
+            string _folder = Directory.CreateTempSubdirectory().FullName;
+            string _record = Path.Combine(_folder, "opened");
+            string _handler = Path.Combine(_folder, "xdg-open");
+            File.WriteAllText(_handler, $"#!/bin/sh\necho \"$1\" >> '{_record}'\n");
+            File.SetUnixFileMode(_handler, UnixFileMode.UserRead | UnixFileMode.UserWrite | UnixFileMode.UserExecute);
+            string _path = Environment.GetEnvironmentVariable("PATH");
+            Environment.SetEnvironmentVariable("PATH", _folder + ":" + _path);
+            try
+            {
+                var _missing = Run("OpenFile");
+                Assert.Equal("", _missing.Output);
+                Assert.Contains("ERROR UIAction - Error occurred while processing action", _missing.Log);
+
+                Run("OpenFile", "notes.txt");
+                Run("OpenFile", "report.PDF");
+                string _log = Run("OpenFile", "https://example.com/guide").Log + Run("OpenFile", "/tmp/guide.pdf").Log;
+                Assert.DoesNotContain("ERROR", _log);
+                for (int i = 0; i < 100 && (!File.Exists(_record) || File.ReadAllLines(_record).Length < 2); i++)
+                {
+                    Thread.Sleep(100);
+                }
+                string[] _opened = File.ReadAllLines(_record);
+                Array.Sort(_opened, StringComparer.Ordinal);
+                Assert.Equal(new[] { "/tmp/guide.pdf", "https://example.com/guide" }, _opened);
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("PATH", _path);
+            }
+        }
+
+        [Fact]
+        public void BringWindowToFront_SwitchesToTheNamedProcess()
+        {
+            string _name = Process.GetCurrentProcess().ProcessName;
+            string _log = Run("BringWindowToFront", _name).Log;
+            Assert.Contains("SwitchToThisWindow ProcessName: " + _name, _log);
+            Assert.DoesNotContain("ERROR", _log);
         }
     }
 }
