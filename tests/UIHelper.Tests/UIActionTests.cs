@@ -22,7 +22,8 @@ namespace Torritix.DordeTor.Client.UIHelper.Tests
         /// </summary>
         private static (string Output, string Log) Run(params string[] args)
         {
-            int _logStart = File.Exists(LogPath) ? File.ReadAllText(LogPath).Length : 0;
+            File.AppendAllText(LogPath, "");
+            int _logStart = File.ReadAllText(LogPath).Length;
             TextWriter _console = Console.Out;
             StringWriter _output = new StringWriter();
             Console.SetOut(_output);
