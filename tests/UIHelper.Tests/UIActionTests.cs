@@ -66,6 +66,7 @@ namespace Torritix.DordeTor.Client.UIHelper.Tests
                 Environment.SetEnvironmentVariable("NETWORK_COST_TYPE", null);
             }
         }
+
         [Fact]
         public void UserNotificationState_PrintsStateNameLine()
         {
