@@ -42,8 +42,7 @@ namespace Torritix.DordeTor.Client.UIHelper
                 return;
             }
 
-            string _operationName = args[0];
-            ProcessAction(args, _operationName);
+            ProcessAction(args, args[0]);
 
             return;
         }
