@@ -165,15 +165,15 @@ namespace Torritix.DordeTor.Client.UIHelper
         {
             // The name is matched without the ".exe" extension. Only the first matching process is
             // switched to.
-            var _process = Process.GetProcessesByName(processName);
-            Logger.Debug($"BringWindowToFront Process[{_process.Length}]: {processName}");
+            var _processes = Process.GetProcessesByName(processName);
+            Logger.Debug($"BringWindowToFront Process[{_processes.Length}]: {processName}");
 
-            if (_process.Length > 0)
+            if (_processes.Length > 0)
             {
-                Logger.Debug("SwitchToThisWindow ProcessName: "+_process[0].ProcessName);
+                Logger.Debug("SwitchToThisWindow ProcessName: "+_processes[0].ProcessName);
                 // fAltTab true makes the switch behave as if chosen through Alt+Tab, restoring a
                 // minimized window.
-                SwitchToThisWindow(_process[0].MainWindowHandle, true);
+                SwitchToThisWindow(_processes[0].MainWindowHandle, true);
             }
         }
         /// <summary>
